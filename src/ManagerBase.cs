@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public abstract class ManagerBase
+{
+    protected ManagerBase()
+    {
+    }
+}

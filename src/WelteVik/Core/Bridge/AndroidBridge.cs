@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace WelteVik.Core.Bridge
+{
+	/// <summary>
+	/// Holds no members yet.
+	/// </summary>
+	public class AndroidBridge : Singleton<AndroidBridge> {
+
+	}
+}

@@ -1,0 +1,15 @@
+namespace WelteVik.Core.Event
+{
+    public class EventObserver
+    {
+        public EventObserver(EventHandler handler, int priority = 0)
+        {
+            Priority = priority;
+            Handler = handler;
+        }
+
+        public int Priority { get; private set; }
+
+        public EventHandler Handler { get; private set; }
+    }
+}

@@ -1,0 +1,66 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+using DG;
+using DG.Tweening;
+using WelteVik.Core.Panel;
+
+namespace WelteVik.UIModule.DownlaodProgress
+{
+    public class DownloadProgressPanel : MiddlePanelBase
+    {
+        [SerializeField]
+        private CanvasGroup ProgressCanvasGroup;
+
+        [SerializeField]
+        private Image progressFillImage;
+
+        public DownloadProgressPanel() { }
+
+        private void Awake()
+        {
+            ShowPanelMask = false;
+            ActiveMaskCloseButton = false;
+            base.Awake();
+
+            ProgressCanvasGroup.alpha = 0.0f;
+        }
+
+        private void Start()
+        {
+            HideProgress();
+        }
+
+        public void ShowProgress(WWW www)
+        {
+            progressFillImage.fillAmount = 0.0f;
+            ProgressCanvasGroup.alpha = 0.0f;
+            ShortcutExtensions46.DOFade(ProgressCanvasGroup, 1.0f, 0.2f);
+
+            StopAllCoroutines();
+            StartCoroutine(UpdateProgressBar(www));
+        }
+
+        private IEnumerator UpdateProgressBar(WWW www)
+        {
+            while (!www.isDone)
+            {
+                UpdateProgress(www.progress);
+                yield return new WaitForEndOfFrame();
+            }
+            HideProgress();
+        }
+         
+        public void UpdateProgress(float fillAmount)
+        {
+            progressFillImage.fillAmount = fillAmount;
+        }
+
+        public void HideProgress()
+        {
+            ShortcutExtensions46.DOFade(ProgressCanvasGroup, 0.0f, 0.2f);
+        }
+    }
+}
