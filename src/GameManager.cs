@@ -1,5 +1,4 @@
 using WelteVik.Core.Const;
-using WelteVik.Core.ExceptionHandle;
 using WelteVik.Core.NetworkState;
 using WelteVik.Core.PanelAnimation;
 using WelteVik.Core.PopupMessage;

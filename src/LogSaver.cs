@@ -1,5 +1,4 @@
 using System.Text;
-using WelteVik.Core.Platform;
 using UnityEngine;
 
 public class LogSaver : MonoSingleton<LogSaver>

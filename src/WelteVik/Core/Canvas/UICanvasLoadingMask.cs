@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using WelteVik.Core.Event;
-using WelteVik.UIModule.GameMain;
 
 namespace WelteVik.Core.Canvas
 {

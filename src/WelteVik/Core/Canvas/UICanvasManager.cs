@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using WelteVik.Core.Event;
 using WelteVik.Core.Resource;
-using WelteVik.UIModule.Bag;
 using UnityEngine;
 
 namespace WelteVik.Core.Canvas

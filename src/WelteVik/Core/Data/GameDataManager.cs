@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using WelteVik.Core.Event;
-using WelteVik.Core.Network;
 using WelteVik.Core.Resource;
 using WelteVik.UIModule.ARShow;
 using UnityEngine;

@@ -5,7 +5,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using WelteVik.Core.Const;
-using WelteVik.Core.Message;
 using WelteVik.Core.NetworkState;
 using WelteVik.Core.PopupMessage;
 using WelteVik.UIModule.DownlaodProgress;

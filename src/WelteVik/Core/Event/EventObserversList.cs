@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WelteVik.Core.Message;
 
 namespace WelteVik.Core.Event
 {

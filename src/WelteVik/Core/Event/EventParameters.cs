@@ -1,4 +1,3 @@
-using WelteVik.Core.Json;
 
 namespace WelteVik.Core.Event
 {

@@ -1,6 +1,4 @@
-using WelteVik.Core.EasyTouch;
 using WelteVik.Core.PopupMessage;
-using WelteVik.UIModule.PopupMessage;
 using UnityEngine;
 
 namespace WelteVik.Core.NetworkState

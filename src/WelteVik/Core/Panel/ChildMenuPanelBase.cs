@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using WelteVik.Core.EasyTouch;
-using WelteVik.Core.UITouchController;
-using WelteVik.Core.AR.Download;
 using WelteVik.Core.Const;
 using WelteVik.Core.PanelAnimation;
 

@@ -4,15 +4,10 @@ using UnityEngine.UI;
 
  
 using WelteVik.Core.Event;
-using WelteVik.Core.AR;
-using WelteVik.Core.Gesture;
 using WelteVik.Core.Panel;
 using WelteVik.UIModule.TextIntroduce;
 using WelteVik.Core.PopupMessage;
 using WelteVik.Core.ARRecognize;
-using WelteVik.Core.AudioPlay;
-using WelteVik.Core.SpeechRecognition;
-using WelteVik.Core.AudioPlay;
 using WelteVik.Core.Const;
 using WelteVik.Core.Canvas;
 

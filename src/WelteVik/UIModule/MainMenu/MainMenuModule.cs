@@ -1,5 +1,4 @@
 using WelteVik.Core.Canvas;
-using WelteVik.UIModule.Allmap;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

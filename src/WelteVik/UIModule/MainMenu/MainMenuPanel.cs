@@ -1,5 +1,4 @@
 using WelteVik.Core.Panel;
-using WelteVik.UIModule.Allmap;
 using WelteVik.UIModule.Loading;
 using UnityEngine;
 using UnityEngine.UI;

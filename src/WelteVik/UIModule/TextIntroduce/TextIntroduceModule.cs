@@ -1,5 +1,4 @@
 using WelteVik.Core.Canvas;
-using WelteVik.Core.Chaje;
 using WelteVik.UIModule.TextIntroduce;
 using UnityEngine;
 

@@ -1,0 +1,6 @@
+/// <summary>
+/// 管理器标记接口
+/// </summary>
+public interface IManager
+{
+}

@@ -1,0 +1,10 @@
+namespace WelteVik.Core.Canvas
+{
+    public enum PanelLayer
+    {
+        MainLayer,
+        ViewLayer,
+        DialogLayer,
+        TipLayer
+    }
+}

@@ -1,0 +1,8 @@
+namespace WelteVik.Core.Canvas
+{
+    public enum PanelMode
+    {
+        Normal,
+        Order
+    }
+}

@@ -1,0 +1,4 @@
+namespace WelteVik.Core.Event
+{
+    public delegate void EventHandler(EventParameters parameters);
+}

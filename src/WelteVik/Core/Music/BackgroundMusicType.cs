@@ -1,0 +1,7 @@
+namespace WelteVik.Core.Music
+{
+    public enum BackgroundMusicType
+    {
+        BGM_PSC
+    }
+}

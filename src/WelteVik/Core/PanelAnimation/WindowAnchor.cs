@@ -1,0 +1,10 @@
+namespace WelteVik.Core.PanelAnimation
+{
+    public enum WindowAnchor
+    {
+        Left,
+        Right,
+        Top,
+        Bottom
+    }
+}

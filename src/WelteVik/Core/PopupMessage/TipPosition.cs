@@ -1,0 +1,9 @@
+namespace WelteVik.Core.PopupMessage
+{
+    public enum TipPosition
+    {
+        Top,
+        Middle,
+        Bottom
+    }
+}

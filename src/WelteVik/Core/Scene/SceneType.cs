@@ -1,0 +1,8 @@
+namespace WelteVik.Core.Scene
+{
+    public enum SceneType
+    {
+        SplashScene,
+        ARScene
+    }
+}
