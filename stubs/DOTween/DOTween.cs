@@ -144,6 +144,8 @@ namespace DG.Tweening
 
         internal static void Remove(Tween tween) { tweens.Remove(tween); }
 
+        internal static void KillAll() { tweens.Clear(); }
+
         internal static void Update(float dt)
         {
             foreach (Tween tween in tweens.ToList())
@@ -160,6 +162,8 @@ namespace DG.Tweening
     public class DOTweenComponent : MonoBehaviour
     {
         private void Update() { DOTween.Update(Time.deltaTime); }
+
+        private void OnDestroy() { DOTween.KillAll(); }
     }
 
     public static class TweenSettingsExtensions
