@@ -38,21 +38,14 @@ namespace WelteVikAR.Tests
             DateTime old = new DateTime(2020, 1, 1);
             File.SetLastWriteTimeUtc(Local(".xml"), old);
             File.SetLastWriteTimeUtc(Local(".dat"), old);
-            Restart();
+            StartIntoARScene();
             Assert.Equal(old, File.GetLastWriteTimeUtc(Local(".xml")));
             Assert.Equal(old, File.GetLastWriteTimeUtc(Local(".dat")));
 
             File.AppendAllText(Local(".dat"), "changed");
-            Restart();
+            StartIntoARScene();
             Assert.Equal(old, File.GetLastWriteTimeUtc(Local(".xml")));
             Assert.Equal(File.ReadAllBytes(ServerFile(DataSets + ".dat")), File.ReadAllBytes(Local(".dat")));
-        }
-
-        private void Restart()
-        {
-            Engine.Reset();
-            Player.Start();
-            RunUntil(() => Find("UICanvas/MainLayer/ARShowPanel(Clone)") != null);
         }
 
         [Fact]
