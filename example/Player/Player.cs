@@ -20,7 +20,8 @@ public static class Player
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            Execute(line, RunRealTime);
+            try { Execute(line, RunRealTime); }
+            catch (Exception e) { UnityEngine.Debug.LogException(e); }
         }
     }
 

@@ -22,7 +22,14 @@ namespace UnityEngine.Events
 
         public void RemoveListener(Action call) { listeners.Remove(call); }
 
-        public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
+        public void Invoke() { foreach (Action a in listeners.ToArray()) Call(() => a()); }
+
+        /// <summary>A listener that throws is logged and the others still run, as in the engine.</summary>
+        internal static void Call(Action listener)
+        {
+            try { listener(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
     }
 
     public class UnityEvent<T>
@@ -33,7 +40,7 @@ namespace UnityEngine.Events
 
         public void RemoveListener(Action<T> call) { listeners.Remove(call); }
 
-        public void Invoke(T arg) { foreach (Action<T> a in listeners.ToArray()) a(arg); }
+        public void Invoke(T arg) { foreach (Action<T> a in listeners.ToArray()) UnityEvent.Call(() => a(arg)); }
     }
 }
 
