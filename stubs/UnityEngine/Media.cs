@@ -20,11 +20,8 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             Task.Run(() => Fetch(url));
         }
-
-        public string url { get; }
 
         public bool isDone { get { return finished; } }
 
@@ -181,13 +178,10 @@ namespace UnityEngine.Video
 
     public sealed class VideoPlayer : Behaviour
     {
-        public VideoClip clip;
-        public double time;
-
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; }
 
-        public void Stop() { isPlaying = false; time = 0; }
+        public void Stop() { isPlaying = false; }
     }
 }

@@ -164,7 +164,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -188,8 +188,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return localEulerAngles; } }
 
         public Transform GetChild(int index) { return children[index]; }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -215,8 +213,6 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
 
         public void SetAsLastSibling() { SetSibling(true); }
 

@@ -20,8 +20,6 @@ namespace UnityEngine.Events
 
         public void AddListener(Action call) { listeners.Add(call); }
 
-        public void RemoveListener(Action call) { listeners.Remove(call); }
-
         public void Invoke() { foreach (Action a in listeners.ToArray()) Call(() => a()); }
 
         /// <summary>A listener that throws is logged and the others still run, as in the engine.</summary>
@@ -37,8 +35,6 @@ namespace UnityEngine.Events
         private readonly List<Action<T>> listeners = new List<Action<T>>();
 
         public void AddListener(Action<T> call) { listeners.Add(call); }
-
-        public void RemoveListener(Action<T> call) { listeners.Remove(call); }
 
         public void Invoke(T arg) { foreach (Action<T> a in listeners.ToArray()) UnityEvent.Call(() => a(arg)); }
     }
@@ -66,7 +62,6 @@ namespace UnityEngine.UI
     {
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
-        public Sprite sprite;
         public float fillAmount = 1;
     }
 
@@ -75,13 +70,8 @@ namespace UnityEngine.UI
         public string text = string.Empty;
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable = true;
-    }
-
     /// <summary>Click: the host's click on this object, as a pointer click would do.</summary>
-    public sealed class Button : Selectable
+    public sealed class Button : Behaviour
     {
         public sealed class ButtonClickedEvent : UnityEvent { }
 
@@ -89,11 +79,11 @@ namespace UnityEngine.UI
 
         public void Click()
         {
-            if (interactable && isActiveAndEnabled) onClick.Invoke();
+            if (isActiveAndEnabled) onClick.Invoke();
         }
     }
 
-    public sealed class Toggle : Selectable
+    public sealed class Toggle : Behaviour
     {
         public sealed class ToggleEvent : UnityEvent<bool> { }
 
@@ -114,7 +104,7 @@ namespace UnityEngine.UI
 
         public void Click()
         {
-            if (interactable && isActiveAndEnabled) isOn = !isOn;
+            if (isActiveAndEnabled) isOn = !isOn;
         }
     }
 

@@ -90,11 +90,8 @@ namespace Vuforia
 
     public abstract class Tracker
     {
-        public bool IsActive { get; private set; }
-
         public bool Start()
         {
-            IsActive = true;
             VuforiaARController.Instance.OnStarted();
             return true;
         }
