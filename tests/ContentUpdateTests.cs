@@ -63,7 +63,7 @@ namespace WelteVikAR.Tests
             Click(Warning + "/Window/CloseButton");
             Run(0.3f);
             Assert.Null(Find(Warning));
-            RunUntil(() => Find(Warning) != null, 2);
+            RunUntil(() => Find(Warning) != null);
 
             StartServer(port);
             Click(Warning + "/Window/CloseButton");
