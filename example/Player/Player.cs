@@ -66,19 +66,26 @@ public static class Player
     /// <summary>Clicks the Button or Toggle at a hierarchy path such as UICanvas/TipLayer/Panel/Button.</summary>
     public static bool Click(string path)
     {
-        string[] parts = path.Split('/', 2);
-        GameObject root = Engine.RootObjects().FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy);
-        Transform target = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+        GameObject target = Find(path);
         Button button = target == null ? null : target.GetComponent<Button>();
         Toggle toggle = target == null ? null : target.GetComponent<Toggle>();
-        if (button != null && target.gameObject.activeInHierarchy) button.Click();
-        else if (toggle != null && target.gameObject.activeInHierarchy) toggle.Click();
+        if (button != null && target.activeInHierarchy) button.Click();
+        else if (toggle != null && target.activeInHierarchy) toggle.Click();
         else
         {
             Console.WriteLine("[Player] nothing to click at " + path);
             return false;
         }
         return true;
+    }
+
+    /// <summary>The object at a hierarchy path whose first part names an active root object.</summary>
+    public static GameObject Find(string path)
+    {
+        string[] parts = path.Split('/', 2);
+        GameObject root = Engine.RootObjects().FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy);
+        Transform found = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+        return found == null ? null : found.gameObject;
     }
 
     private static void RunRealTime(float seconds)

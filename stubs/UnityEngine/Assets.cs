@@ -2,7 +2,6 @@
 // for audio, sprites, textures and materials), Instantiate's cloning, asset bundles as JSON files.
 // Written from the scripts' calls; it is not Unity's code.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -87,9 +86,7 @@ namespace UnityEngine
             {
                 foreach (JsonElement child in children.EnumerateArray())
                 {
-                    Transform t = BuildObject(child, fields).transform;
-                    t.parentTransform = go.transform;
-                    go.transform.children.Add(t);
+                    go.transform.AttachChild(BuildObject(child, fields).transform);
                 }
             }
             return go;
@@ -127,7 +124,7 @@ namespace UnityEngine
                 return type == typeof(GameObject) ? target.gameObject : (object)target.gameObject.GetComponent(type);
             }
             if (type.IsEnum) return Enum.Parse(type, e.GetString());
-            if (type == typeof(Color)) { Vector3 v = Vector(e); float[] c = e.EnumerateArray().Select(x => x.GetSingle()).ToArray(); return new Color(v.x, v.y, v.z, c.Length > 3 ? c[3] : 1); }
+            if (type == typeof(Color)) { float[] c = e.EnumerateArray().Select(x => x.GetSingle()).ToArray(); return new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1); }
             if (type == typeof(Vector3)) return Vector(e);
             return JsonSerializer.Deserialize(e.GetRawText(), type);
         }
@@ -180,9 +177,7 @@ namespace UnityEngine
             }
             foreach (Transform child in source.transform.children.Where(c => !c.destroyed))
             {
-                Transform t = CloneObject(child.gameObject, map).transform;
-                t.parentTransform = go.transform;
-                go.transform.children.Add(t);
+                go.transform.AttachChild(CloneObject(child.gameObject, map).transform);
             }
             return go;
         }

@@ -203,6 +203,13 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
         }
 
+        /// <summary>Links a child built with its parent (a prefab or a clone), before any message is sent.</summary>
+        internal void AttachChild(Transform child)
+        {
+            child.parentTransform = this;
+            children.Add(child);
+        }
+
         public Transform Find(string path)
         {
             Transform current = this;
