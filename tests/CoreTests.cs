@@ -110,7 +110,7 @@ namespace WelteVikAR.Tests
         }
 
         [Fact]
-        public void FxVolumeChangeAndToggleTurningOnPlayTheClick()
+        public void FxVolumeChangeToggleTurningOnAndButtonClickPlayTheClick()
         {
             MusicManager music = MusicManager.Instance;
             AudioSource fxSource = Field<AudioSource>(music, "fxSource");
@@ -131,6 +131,10 @@ namespace WelteVikAR.Tests
             fxSource.PlayOneShot(null);
             toggle.isOn = false;
             Assert.Null(fxSource.lastOneShot);
+
+            new GameObject("Button").AddComponent<Button>().gameObject.AddComponent<ButtonSound>();
+            Click("Button");
+            Assert.Equal("ButtonClick", fxSource.lastOneShot.name);
         }
 
         [Fact]

@@ -34,6 +34,7 @@ namespace WelteVik.Utils.UGUI
 
         public void PlayButtonSound()
         {
+            MonoSingleton<MusicManager>.Instance.PlayUISounds(UISoundsType.ButtonClick);
         }
 
         public void PlayToggleSound(bool isOn)
