@@ -101,6 +101,10 @@ namespace WelteVikAR.Tests
             AppSceneManager.Instance.EnterScene(SceneType.ARScene);
             Assert.NotNull(Find("UICanvas/Garbage/DataSetUpdatePanel(Clone)"));
             Assert.Equal(new object[] { SceneType.SplashScene }, exits);
+            Image fill = Find("LoadingCanvas(Clone)/Fill").GetComponent<Image>();
+            Run(0.2f);
+            Assert.InRange(fill.fillAmount, 0.01f, 0.99f);
+            RunUntil(() => fill.fillAmount >= 1 || Find("LoadingCanvas(Clone)") == null);
             Assert.NotNull(Find("LoadingCanvas(Clone)"));
             RunUntil(() => Find("LoadingCanvas(Clone)") == null);
 

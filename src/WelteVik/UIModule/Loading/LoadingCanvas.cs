@@ -23,6 +23,7 @@ namespace WelteVik.UIModule.Loading
 
         private void Start()
         {
+            StartCoroutine(UpdateFill());
         }
 
         private IEnumerator UpdateFill()
@@ -52,7 +53,7 @@ namespace WelteVik.UIModule.Loading
 
         public void CanDisppear()
         {
-            FadeLoadingCanvas();
+            canDispear = true;
         }
 
         private void FadeLoadingCanvas()
