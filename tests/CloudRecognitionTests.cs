@@ -89,7 +89,7 @@ namespace WelteVikAR.Tests
         }
 
         [Fact]
-        public void TestPanelLogsTheActiveImageTargetsAndGivesThemTargetBehaviours()
+        public void TestPanelLogsTheActiveImageTargetsGivesThemTargetBehavioursAndCloses()
         {
             ObjectTracker tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
             DataSet dataSet = tracker.CreateDataSet();
@@ -97,7 +97,7 @@ namespace WelteVikAR.Tests
             tracker.ActivateDataSet(dataSet);
             TestModule.Instance.ShowPanel();
 
-            Click("UICanvas/ViewLayer/TestPanel(Clone)/TestButton");
+            Click("UICanvas/ViewLayer/TestPanel(Clone)/BottomWindow/TestButton");
             Assert.Contains("当前共有imageTargets :3 个", logs);
             Assert.Contains("imageTarget[1] 游戏物体名称:SenadoSquare, ImageTarget名称: SenadoSquare", logs);
             Assert.All(Object.FindObjectsOfType<ImageTargetBehaviour>(), t =>
@@ -108,6 +108,9 @@ namespace WelteVikAR.Tests
 
             TestModule.Instance.PrintImageTargets();
             Assert.Equal(2, logs.Count(l => l == "当前共有imageTargets :3 个"));
+
+            TestModule.Instance.ClosePanel();
+            RunUntil(() => Find("UICanvas/ViewLayer/TestPanel(Clone)") == null);
         }
     }
 }
