@@ -31,6 +31,7 @@ public class BundleLoader : MonoSingleton<BundleLoader>
         var bundle = www.assetBundle;
         string[] allAssetNames = bundle.GetAllAssetNames();
         GameObject prefab = bundle.LoadAsset<GameObject>(assetName.ToLower());
+        bundle.Unload(false);
         if (prefab == null)
         {
             Debug.Log("[AssetBundleLoader] load Prefab Error : " + assetName.ToLower());
@@ -53,6 +54,7 @@ public class BundleLoader : MonoSingleton<BundleLoader>
         }
 
         GameObject prefab = bundle.LoadAsset<GameObject>(assetName.ToLower());
+        bundle.Unload(false);
         if (prefab == null)
         {
             Debug.Log("[AssetBundleLoader] load Prefab Error : " + assetName.ToLower());
@@ -77,6 +79,7 @@ public class BundleLoader : MonoSingleton<BundleLoader>
         }
 
         GameObject prefab = bundle.LoadAsset<GameObject>(assetName.ToLower());
+        bundle.Unload(false);
         if (prefab == null)
         {
             Debug.Log("[AssetBundleLoader] load Prefab Error : " + assetName.ToLower());
@@ -100,6 +103,7 @@ public class BundleLoader : MonoSingleton<BundleLoader>
         var bundle = www.assetBundle;
         string[] allAssetNames = bundle.GetAllAssetNames();
         VideoClip video = bundle.LoadAsset<VideoClip>(assetName.ToLower());
+        bundle.Unload(false);
         if (video == null)
         {
             Debug.Log("[AssetBundleLoader] load Prefab Error : " + assetName.ToLower());

@@ -92,13 +92,19 @@ namespace WelteVikAR.Tests
         }
 
         [Fact]
-        public void VideoClipIsLoadedFromTheBundleThroughWWW()
+        public void BundleAssetsLoadOneAfterAnotherFromTheFileAndThroughWWW()
         {
             File.Copy(ServerFile(Bundle), LocalBundle);
+            GameObject prefab = null;
+            ResourcesManager.Instance.LoadAssetFromAssetBundle("ruinsofstpaul.unity3d", "RuinsOfStPaulContent", (GameObject go) => prefab = go);
+            Assert.Equal("RuinsOfStPaulContent", prefab.name);
             VideoClip clip = null;
             ResourcesManager.Instance.LoadAssetFromAssetBundle("ruinsofstpaul.unity3d", "RuinsOfStPaulVideo", (VideoClip c) => clip = c);
             RunUntil(() => clip != null);
             Assert.Equal("RuinsOfStPaulVideo", clip.name);
+            prefab = null;
+            BundleLoader.Instance.LoadAssetFromAssetBundle("ruinsofstpaul.unity3d", "RuinsOfStPaulContent", (GameObject go) => prefab = go);
+            Assert.NotNull(prefab);
         }
 
         [Fact]

@@ -195,9 +195,14 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>An asset bundle file: JSON mapping lower-case asset paths to prefabs, or to a video clip's name.</summary>
+    /// <summary>
+    /// An asset bundle file: JSON mapping lower-case asset paths to prefabs, or to a video clip's name.
+    /// As in the engine, a bundle whose assets are already in a loaded bundle doesn't load until that one is unloaded.
+    /// </summary>
     public class AssetBundle : Object
     {
+        internal static readonly List<AssetBundle> loadedBundles = new List<AssetBundle>();
+
         private readonly Dictionary<string, JsonElement> assets;
         private readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
@@ -208,8 +213,23 @@ namespace UnityEngine
 
         internal static AssetBundle FromBytes(byte[] bytes)
         {
-            try { return new AssetBundle(System.Text.Encoding.UTF8.GetString(bytes)); }
+            AssetBundle bundle;
+            try { bundle = new AssetBundle(System.Text.Encoding.UTF8.GetString(bytes)); }
             catch (JsonException) { Debug.LogError("Failed to decompress data for the AssetBundle"); return null; }
+            if (loadedBundles.Any(b => b.assets.Keys.Intersect(bundle.assets.Keys).Any()))
+            {
+                Debug.LogError("The AssetBundle can't be loaded because another AssetBundle with the same files is already loaded.");
+                return null;
+            }
+            loadedBundles.Add(bundle);
+            return bundle;
+        }
+
+        /// <summary>Lets the bundle's files load again; the assets loaded from it stay unless asked to go.</summary>
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            loadedBundles.Remove(this);
+            if (unloadAllLoadedObjects) foreach (Object asset in loaded.Values) DestroyImmediate(asset);
         }
 
         public static AssetBundle LoadFromFile(string path)

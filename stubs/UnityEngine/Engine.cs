@@ -54,6 +54,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             coroutines.Clear();
             Resources.cache.Clear();
+            AssetBundle.loadedBundles.Clear();
             SceneManagement.SceneManager.current = null;
             Time.time = 0;
             frameCount = 0;
