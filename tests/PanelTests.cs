@@ -191,9 +191,10 @@ namespace WelteVikAR.Tests
             GameObject panel = null;
             UICanvasManager.Instance.ShowPanel(ref panel, Prefab("TextIntroduce/TextIntroducePanel"));
             Run(0.05f);
-            Assert.True(panel.transform.Find("Window").localScale.x < 1.1f);
+            Assert.True(panel.transform.Find("Window").localScale.x < 1);
             Run(0.2f);
-            Assert.Equal(1.1f, panel.transform.Find("Window").localScale.x, 3);
+            Vector3 scale = panel.transform.Find("Window").localScale;
+            Assert.Equal(new[] { 1f, 1f, 1f }, new[] { scale.x, scale.y, scale.z });
             Assert.Equal(1, Alpha(panel));
             Assert.Equal(0.5f, panel.transform.Find("PanelMask(Clone)").GetComponent<Image>().color.a, 3);
             Click("UICanvas/ViewLayer/TextIntroducePanel(Clone)/Window/CloseButton");

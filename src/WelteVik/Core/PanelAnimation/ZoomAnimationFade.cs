@@ -53,8 +53,8 @@ namespace WelteVik.Core.PanelAnimation
                 seq.Join(FadeOutPanel());
             }
 
-            // Open goes from a scale of 0.8 to 1.1 and stays at 1.1 once done.
-            seq.Join(ZoomPanel(new Vector3(1.1f, 1.1f)));
+            // Open goes from a scale of 0.8 to 1.
+            seq.Join(ZoomPanel(Vector3.one));
             seq.Join(PlayZoomWindowFadeOut());
 
         }
