@@ -85,5 +85,17 @@ namespace WelteVikAR.Tests
             Assert.False(answer);
             Assert.Null(Find(Dialog));
         }
+
+        [Fact]
+        public void DialogOpenedFromAConfirmCallbackStaysOpen()
+        {
+            PopupMessageManager.Instance.ShowDialog("标题", "内容", "好的",
+                ok => PopupMessageManager.Instance.ShowDialog("下一步", "内容", "好的", null));
+            Run(0.3f);
+            Click(Dialog + "/Window/ConfirmButton");
+            Run(0.3f);
+            Assert.Equal("下一步", Find(Dialog + "/Window/Title").GetComponent<Text>().text);
+            Assert.Equal(1, Find(Dialog + "/Window").GetComponent<CanvasGroup>().alpha);
+        }
     }
 }

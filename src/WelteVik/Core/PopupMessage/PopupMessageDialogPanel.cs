@@ -7,7 +7,7 @@ namespace WelteVik.Core.PopupMessage
 {
     /// <summary>
     /// Two-button dialog whose callback gets true for confirm and false for cancel, then hides
-    /// itself.
+    /// itself unless the callback showed the next dialog in it.
     /// </summary>
     public class PopupMessageDialogPanel : MiddlePanelBase
     {
@@ -18,6 +18,7 @@ namespace WelteVik.Core.PopupMessage
         [SerializeField] private Text contentText = null;
         [SerializeField] private Text confirmText = null;
         private System.Action<bool> dialogAction;
+        private bool shown;
 
 
         private void Awake()
@@ -40,21 +41,31 @@ namespace WelteVik.Core.PopupMessage
             contentText.text = content;
             confirmText.text = confirm;
             dialogAction = action;
+            shown = true;
         }
 
         /// <summary>
-        /// The callback runs before hiding so it can still read the panel state.
+        /// The callback runs before hiding so it can still read the panel state; the manager reuses
+        /// this panel for a dialog the callback shows, so then it stays open.
         /// </summary>
         private void OnConfirmClick()
         {
+            shown = false;
             dialogAction?.Invoke(true);
-            HidePanel(true);
+            if (!shown)
+            {
+                HidePanel(true);
+            }
         }
 
         private void OnCancelClick()
         {
+            shown = false;
             dialogAction?.Invoke(false);
-            HidePanel(true);
+            if (!shown)
+            {
+                HidePanel(true);
+            }
         }
     }
 }
