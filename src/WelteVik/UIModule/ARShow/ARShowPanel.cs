@@ -91,9 +91,12 @@ namespace WelteVik.UIModule.ARShow
 
                 SceneTitleText.text = ModuleSingleton<ARShowModule>.Instance.CurrentARShowInfo.SceneName;
 
-                ShowSceneNameTitle();
+                if (!isTextIntroducePanelShowing)
+                {
+                    ShowSceneNameTitle();
+                }
             }
-            else
+            else if (!isTextIntroducePanelShowing)
             {
                 ShowNormalTitle();
             }
