@@ -39,8 +39,12 @@ namespace WelteVik.Core.Location
                 
                 LocationInfo locationInfo = LitJson.JsonMapper.ToObject<LocationInfo>(result);
 
-                province = locationInfo.content.address_detail.province;
-                city = locationInfo.content.address_detail.city;
+                // A non-zero status is the service's error answer, which has no content.
+                if (locationInfo.status == 0)
+                {
+                    province = locationInfo.content.address_detail.province;
+                    city = locationInfo.content.address_detail.city;
+                }
             }
         }
 
