@@ -163,7 +163,16 @@ namespace WelteVik.UIModule.DataSetUpdate
             if (www.isDone && string.IsNullOrEmpty(www.error))
             {
                 string json = www.text;
-                WelteVik.UIModule.ARShow.ARShowInfoList ARShowInfos = JsonMapper.ToObject<WelteVik.UIModule.ARShow.ARShowInfoList>(json);
+                WelteVik.UIModule.ARShow.ARShowInfoList ARShowInfos;
+                try
+                {
+                    ARShowInfos = JsonMapper.ToObject<WelteVik.UIModule.ARShow.ARShowInfoList>(json);
+                }
+                catch (JsonException)
+                {
+                    OnGetMetaDataFailed();
+                    yield break;
+                }
                 ManagerSingleton<GameDataManager>.Instance.AllARShowInfos = ARShowInfos.ARShowInfos;
                 ManagerSingleton<GameDataManager>.Instance.DataSetXMLFileMD5 = ARShowInfos.DataSetXMLFileMD5;
                 ManagerSingleton<GameDataManager>.Instance.DataSetDATFileMD5 = ARShowInfos.DataSetDATFileMD5;          
