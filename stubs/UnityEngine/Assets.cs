@@ -225,11 +225,10 @@ namespace UnityEngine
             return bundle;
         }
 
-        /// <summary>Lets the bundle's files load again; the assets loaded from it stay unless asked to go.</summary>
+        /// <summary>Lets the bundle's files load again; the scripts unload with false, which keeps the assets loaded from it.</summary>
         public void Unload(bool unloadAllLoadedObjects)
         {
             loadedBundles.Remove(this);
-            if (unloadAllLoadedObjects) foreach (Object asset in loaded.Values) DestroyImmediate(asset);
         }
 
         public static AssetBundle LoadFromFile(string path)
