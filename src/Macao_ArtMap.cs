@@ -46,10 +46,10 @@ public class Macao_ArtMap : MonoBehaviour
     {
         for (int j = 0; j < root.childCount; j++)
         {
-            Transform planet = root.GetChild(j);
-            Vector3 scale = new Vector3(planet.localScale.x, planet.localScale.y, planet.localScale.z);
+            Transform plant = root.GetChild(j);
+            Vector3 scale = new Vector3(plant.localScale.x, plant.localScale.y, plant.localScale.z);
             // Dictionary.Add throws if the same child is reached under two roots.
-            startScalesDic.Add(planet, scale);
+            startScalesDic.Add(plant, scale);
         }
     }
 

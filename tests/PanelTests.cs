@@ -93,7 +93,7 @@ namespace WelteVikAR.Tests
 
             private new void Awake()
             {
-                RegistCloseButton(close);
+                RegisterCloseButton(close);
                 base.Awake();
             }
 

@@ -92,8 +92,8 @@ namespace WelteVikAR.Tests
             ButtonHighLightFx fx = button.AddComponent<ButtonHighLightFx>();
             fx.OnPointerDown(null);
             Run(0.25f);
-            Assert.Equal(ColorConst.ButtonHighLighBlueColor.b, text.color.b, 3);
-            Assert.Equal(ColorConst.ButtonHighLighBlueColor.r, icon.color.r, 3);
+            Assert.Equal(ColorConst.ButtonHighLightBlueColor.b, text.color.b, 3);
+            Assert.Equal(ColorConst.ButtonHighLightBlueColor.r, icon.color.r, 3);
             fx.OnPointerUp(null);
             Run(0.25f);
             Assert.Equal(1, text.color.r, 3);

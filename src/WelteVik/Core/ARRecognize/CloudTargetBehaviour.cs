@@ -100,7 +100,7 @@ namespace WelteVik.Core.ARRecognize
         private void UpdateCurrentARShowInfoAndPlayEffect(GameObject arShowObject)
         {
             ARShowObject obj = arShowObject.GetComponent<ARShowObject>();
-            ModuleSingleton<ARShowModule>.Instance.RefreshCurrentARShwoInfo(obj.CurrentARShowInfo); 
+            ModuleSingleton<ARShowModule>.Instance.RefreshCurrentARShowInfo(obj.CurrentARShowInfo); 
             obj.ShowARContent();
         }
 

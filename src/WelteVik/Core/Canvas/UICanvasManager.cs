@@ -219,7 +219,7 @@ namespace WelteVik.Core.Canvas
             normalPanels.Clear();
         }
 
-        private void DestoryAllPanels()
+        private void DestroyAllPanels()
         {
             foreach (GameObject panel in normalPanels)
             {

@@ -14,7 +14,7 @@ namespace WelteVik.Core.Const
         public const float MaxUGUIBlurSize = 4;
 
         //用于放置弹窗在画幅外的距离
-        public const int FullScreenAddOnGapSzie = 100;
+        public const int FullScreenAddOnGapSize = 100;
 
         /// <summary>
         /// Static text used as an explicit empty marker.

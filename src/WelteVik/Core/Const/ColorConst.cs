@@ -23,6 +23,6 @@ namespace WelteVik.Core.Const
 
         public static Color PurchaseButtonCoinText = new Color(1, 0.8515f, 0, 1);
 
-        public static Color ButtonHighLighBlueColor = new Color(0.227f, 0.619f, 0.984f);
+        public static Color ButtonHighLightBlueColor = new Color(0.227f, 0.619f, 0.984f);
     }
 }

@@ -15,7 +15,7 @@ namespace WelteVik.Core.Const
         /// <summary>
         /// 子Panel出现和消失的动效时间
         /// </summary>
-        public const float ChilsePanelAnimDuration = 0.2f;
+        public const float ChildPanelAnimDuration = 0.2f;
 
         /// <summary>
         /// Loading界面淡入淡出的时间

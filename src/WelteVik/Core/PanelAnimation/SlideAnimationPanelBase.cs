@@ -42,7 +42,7 @@ namespace WelteVik.Core.PanelAnimation
 
         }
 
-        protected void RegistCloseButton(Button close)
+        protected void RegisterCloseButton(Button close)
         {
             closeButton = close;
         }

@@ -88,7 +88,7 @@ namespace WelteVik.Core.Scene
             // One extra frame passes after activation before the loading screen is released and
             // the view is created.
             yield return new WaitForEndOfFrame();
-            LoadingModule.Instance.CanDisppear();
+            LoadingModule.Instance.CanDisappear();
             currentScene.CreateView();
         }
     }

@@ -35,7 +35,7 @@ namespace WelteVik.UIModule.ARShow
         {
         }
 
-        public void RefreshCurrentARShwoInfo(ARShowInfo info)
+        public void RefreshCurrentARShowInfo(ARShowInfo info)
         {
             _arShowInfo = info;
         }

@@ -9,7 +9,7 @@ namespace WelteVik.UIModule.Loading
     public class LoadingCanvas : MonoBehaviour
     {
         public Image fillImage;
-        private bool canDispear;
+        private bool canDisappear;
 
         private float desiredLoadTime = 0.5f;
         private float maxLoadTime = 5;
@@ -29,7 +29,7 @@ namespace WelteVik.UIModule.Loading
         private IEnumerator UpdateFill()
         {
             float fillAmount = 0;
-            while (!canDispear)
+            while (!canDisappear)
             {
                 fillAmount += 1 / maxLoadTime * Time.deltaTime;
                 fillImage.fillAmount = fillAmount;
@@ -51,9 +51,9 @@ namespace WelteVik.UIModule.Loading
             FadeLoadingCanvas();
         }
 
-        public void CanDisppear()
+        public void CanDisappear()
         {
-            canDispear = true;
+            canDisappear = true;
         }
 
         private void FadeLoadingCanvas()

@@ -45,11 +45,11 @@ namespace WelteVik.UIModule.Loading
 
 
 
-        public void CanDisppear()
+        public void CanDisappear()
         {
             if (loadingCanvas != null)
             {
-                loadingCanvas.GetComponent<LoadingCanvas>().CanDisppear();
+                loadingCanvas.GetComponent<LoadingCanvas>().CanDisappear();
             }
         }
 

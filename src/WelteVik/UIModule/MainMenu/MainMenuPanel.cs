@@ -85,7 +85,7 @@ namespace WelteVik.UIModule.MainMenu
         private void Start()
         {
             //隐藏Loading
-            ModuleSingleton<LoadingModule>.Instance.CanDisppear();
+            ModuleSingleton<LoadingModule>.Instance.CanDisappear();
 
             HideExitTip();
 
@@ -126,7 +126,7 @@ namespace WelteVik.UIModule.MainMenu
 
         }
 
-        void BacKToIOSNative()
+        void BackToIOSNative()
         {
         }
     }

@@ -71,13 +71,13 @@ namespace WelteVik.Utils.UGUI
             {
                 // Press tweens toward blue over durationEnd and release tweens toward white over
                 // durationStart. Both are 0.2 s.
-                var tweener = colorText.DOColor(ColorConst.ButtonHighLighBlueColor, durationEnd);
+                var tweener = colorText.DOColor(ColorConst.ButtonHighLightBlueColor, durationEnd);
                 tweener.SetEase(Ease.OutCubic);
             }
 
             if (iconImage != null)
             {
-                var tweener = iconImage.DOColor(ColorConst.ButtonHighLighBlueColor, durationEnd);
+                var tweener = iconImage.DOColor(ColorConst.ButtonHighLightBlueColor, durationEnd);
                 tweener.SetEase(Ease.OutCubic);
             }
         }
