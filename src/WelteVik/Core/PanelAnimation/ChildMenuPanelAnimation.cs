@@ -49,15 +49,15 @@ namespace WelteVik.Core.PanelAnimation
 
                 //移动动画
                 panelSequence.Join(SlideWindow(windowItem.Key, windowItem.Value, true));
-                //生成窗口淡出动画并加入Sequence
-                panelSequence.Join(PlayWindowFadeOut(windowItem.Key));
+                //生成窗口淡入动画并加入Sequence
+                panelSequence.Join(PlayWindowFadeIn(windowItem.Key));
             }
         }
 
         /// <summary>
         /// 生成窗口渐现动画
         /// </summary>
-        private Tweener PlayWindowFadeOut(GameObject window)
+        private Tweener PlayWindowFadeIn(GameObject window)
         {
             CanvasGroup windowCanvasGroup = window.GetComponent<CanvasGroup>();
             //先将透明度设置为完全透明
@@ -87,7 +87,7 @@ namespace WelteVik.Core.PanelAnimation
                 panelSequence.Join(SlideWindow(windowItem.Key, windowItem.Value, false));
 
                 //生成窗口淡出动画并加入Sequence
-                panelSequence.Join(PlayWindowFadeIn(windowItem.Key));
+                panelSequence.Join(PlayWindowFadeOut(windowItem.Key));
             }
 
             if (needDestroy)
@@ -99,7 +99,7 @@ namespace WelteVik.Core.PanelAnimation
         /// <summary>
         /// 生成窗口渐隐动画
         /// </summary>
-        private Tweener PlayWindowFadeIn(GameObject window)
+        private Tweener PlayWindowFadeOut(GameObject window)
         {
             CanvasGroup windowCanvasGroup = window.GetComponent<CanvasGroup>();
             //通过动画由显示变为透明

@@ -81,18 +81,18 @@ namespace WelteVik.Core.PanelAnimation
                 // SlideWindow is called before the fade so that the window is placed at its
                 // off-rest start position in the same frame its alpha is set to 0.
                 seq.Join(SlideWindow(item.Key, item.Value, true));
-                seq.Join(PlayWindowFadeOut(item.Key));
+                seq.Join(PlayWindowFadeIn(item.Key));
             }
 
             // The mask is optional; when it is null only the windows animate.
             if (panelMask != null)
             {
-                seq.Join(FadeOutMask());
+                seq.Join(FadeInMask());
             }
         }
 
         
-        private Tweener FadeOutMask()
+        private Tweener FadeInMask()
         {
             // The colour is reset to the hidden colour first so the fade always starts from the
             // same point, even if a previous tween left it part way.
@@ -102,9 +102,9 @@ namespace WelteVik.Core.PanelAnimation
         }
 
         /// <summary>
-        /// Despite its name, this fades the window in, from alpha 0 up to 1.
+        /// Fades the window in, from alpha 0 up to 1.
         /// </summary>
-        private Tweener PlayWindowFadeOut(GameObject window)
+        private Tweener PlayWindowFadeIn(GameObject window)
         {
             var canvasGroup = window.GetComponent<CanvasGroup>();
             canvasGroup.alpha = 0;
@@ -132,12 +132,12 @@ namespace WelteVik.Core.PanelAnimation
             foreach (var item in windowDic)
             {
                 seq.Join(SlideWindow(item.Key, item.Value, false));
-                seq.Join(PlayWindowFadeIn(item.Key));
+                seq.Join(PlayWindowFadeOut(item.Key));
             }
 
             if (panelMask != null)
             {
-                seq.Join(FadeInMask());
+                seq.Join(FadeOutMask());
             }
 
             // Destruction is attached to the completion of the whole sequence, so the panel
@@ -148,7 +148,7 @@ namespace WelteVik.Core.PanelAnimation
             }
         }
 
-        private Tweener FadeInMask()
+        private Tweener FadeOutMask()
         {
             panelMask.GetComponent<Image>().color = ColorConst.PanelMaskShowColor;
             Tweener tween = panelMask.GetComponent<Image>().DOFade(0, duration).SetEase(Ease.OutCubic);
@@ -156,9 +156,9 @@ namespace WelteVik.Core.PanelAnimation
         }
 
         /// <summary>
-        /// Despite its name, this fades the window out, from alpha 1 down to 0.
+        /// Fades the window out, from alpha 1 down to 0.
         /// </summary>
-        private Tweener PlayWindowFadeIn(GameObject window)
+        private Tweener PlayWindowFadeOut(GameObject window)
         {
             var canvasGroup = window.GetComponent<CanvasGroup>();
             canvasGroup.alpha = 1;

@@ -71,17 +71,17 @@ namespace WelteVik.Core.PanelAnimation
                     item.Key.SetActive(true);
                 }
                 seq.Join(SlideWindow(item.Key, item.Value, true));
-                seq.Join(PlayWindowFadeOut(item.Key));
+                seq.Join(PlayWindowFadeIn(item.Key));
             }
 
             if (panelMask != null)
             {
-                seq.Join(FadeOutMask());
+                seq.Join(FadeInMask());
             }
         }
 
 
-        private Tweener FadeOutMask()
+        private Tweener FadeInMask()
         {
             // The mask is reset to the hide colour so the fade always climbs from the same alpha.
             panelMask.GetComponent<Image>().color = ColorConst.PanelMaskHideColor;
@@ -89,7 +89,7 @@ namespace WelteVik.Core.PanelAnimation
             return tween;
         }
 
-        private Tweener PlayWindowFadeOut(GameObject window)
+        private Tweener PlayWindowFadeIn(GameObject window)
         {
             var canvasGroup = window.GetComponent<CanvasGroup>();
             canvasGroup.alpha = 0;
@@ -116,12 +116,12 @@ namespace WelteVik.Core.PanelAnimation
             foreach (var item in windowDic)
             {
                 seq.Join(SlideWindow(item.Key, item.Value, false));
-                seq.Join(PlayWindowFadeIn(item.Key));
+                seq.Join(PlayWindowFadeOut(item.Key));
             }
 
             if (panelMask != null)
             {
-                seq.Join(FadeInMask());
+                seq.Join(FadeOutMask());
             }
 
             // OnComplete is only registered when destruction is requested; otherwise the panel
@@ -132,7 +132,7 @@ namespace WelteVik.Core.PanelAnimation
             }
         }
 
-        private Tweener FadeInMask()
+        private Tweener FadeOutMask()
         {
             panelMask.GetComponent<Image>().color = ColorConst.PanelMaskShowColor;
             // The close fades use InCubic, while the close slide still uses OutCubic.
@@ -140,7 +140,7 @@ namespace WelteVik.Core.PanelAnimation
             return tween;
         }
 
-        private Tweener PlayWindowFadeIn(GameObject window)
+        private Tweener PlayWindowFadeOut(GameObject window)
         {
             var canvasGroup = window.GetComponent<CanvasGroup>();
             canvasGroup.alpha = 1;

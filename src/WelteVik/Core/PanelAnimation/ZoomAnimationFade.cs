@@ -50,16 +50,16 @@ namespace WelteVik.Core.PanelAnimation
 
             if (panelMask != null)
             {
-                seq.Join(FadeOutPanel());
+                seq.Join(FadeInPanel());
             }
 
             // Open goes from a scale of 0.8 to 1.
             seq.Join(ZoomPanel(Vector3.one));
-            seq.Join(PlayZoomWindowFadeOut());
+            seq.Join(PlayZoomWindowFadeIn());
 
         }
 
-        private Tween FadeOutPanel()
+        private Tween FadeInPanel()
         {
             // The mask colour is reset so the fade always starts from the hidden alpha.
             panelMask.GetComponent<Image>().color = ColorConst.PanelMaskHideColor;
@@ -76,7 +76,7 @@ namespace WelteVik.Core.PanelAnimation
             return tween;
         }
 
-        private Tween PlayZoomWindowFadeOut()
+        private Tween PlayZoomWindowFadeIn()
         {
             // This needs a CanvasGroup already on the window, because this class adds none and the
             // fade would fail without it.
@@ -103,11 +103,11 @@ namespace WelteVik.Core.PanelAnimation
 
             if (panelMask != null)
             {
-                seq.Join(FadeInPanel());
+                seq.Join(FadeOutPanel());
             }
 
             seq.Join(ZoomPanel(Vector3.one));
-            seq.Join(PlayZoomWindowFadeIn());
+            seq.Join(PlayZoomWindowFadeOut());
 
             if (destroyAfterAnimation)
             {
@@ -115,20 +115,20 @@ namespace WelteVik.Core.PanelAnimation
             }
         }
 
-        private Tween FadeInPanel()
+        private Tween FadeOutPanel()
         {
             panelMask.GetComponent<Image>().color = ColorConst.PanelMaskShowColor;
             Tween tween = panelMask.GetComponent<Image>().DOFade(0, panelMaskTime);
             return tween;
         }
 
-        private Tween PlayZoomWindowFadeIn()
+        private Tween PlayZoomWindowFadeOut()
         {
             var canvasGroup = zoomWindow.GetComponent<CanvasGroup>();
 
             canvasGroup.alpha = 1;
 
-            //将当前添加的FadeGroup，设位渐入
+            //将当前添加的FadeGroup，设为渐出
             Tweener tween = canvasGroup.DOFade(0, zoomWindowTime).SetEase(Ease.Linear);
 
             return tween;
