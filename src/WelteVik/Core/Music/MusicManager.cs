@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using WelteVik.Core.Const;
 
 namespace WelteVik.Core.Music
 {
@@ -102,7 +103,7 @@ namespace WelteVik.Core.Music
         {
             float musicVolume = musicSource.volume;
             //先淡出旧曲、再淡入新曲
-            musicSource.DOFade(0, 0.15f).OnComplete(() =>
+            musicSource.DOFade(0, TimeConst.MusicCrossFadeDuration).OnComplete(() =>
             {
                 //重新打碟
                 AudioClip clip = Singleton<BackgroundMusicAlbum>.Instance.GetBackgroundMusic(musicType);

@@ -94,7 +94,7 @@ namespace WelteVik.Core.Panel
                 return;
             }
 
-            PanelAnimationBase animation = new ChildMenuPanelAnimation(gameObject, windowsDic, 0.2f);
+            PanelAnimationBase animation = new ChildMenuPanelAnimation(gameObject, windowsDic, TimeConst.ChildPanelAnimDuration);
             animation.PlayOpen();
         }
 
@@ -110,7 +110,7 @@ namespace WelteVik.Core.Panel
                 return;
             }
 
-            PanelAnimationBase animation = new ChildMenuPanelAnimation(gameObject, windowsDic, 0.2f);
+            PanelAnimationBase animation = new ChildMenuPanelAnimation(gameObject, windowsDic, TimeConst.ChildPanelAnimDuration);
             animation.PlayClose(destroyAfterAnimation);
         }
 

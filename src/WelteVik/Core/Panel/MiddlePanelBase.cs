@@ -1,3 +1,4 @@
+using WelteVik.Core.Const;
 using WelteVik.Core.PanelAnimation;
 using WelteVik.Core.Resource;
 using UnityEngine;
@@ -92,14 +93,14 @@ namespace WelteVik.Core.Panel
         {
             // Both hide and show use 0.15 seconds for the zoom, with the mask fade left at its own
             // 0.15 second default.
-            PanelAnimationBase anim = new ZoomAnimationFade(gameObject, zoomWindow, panelMask, 0.15f);
+            PanelAnimationBase anim = new ZoomAnimationFade(gameObject, zoomWindow, panelMask, TimeConst.MiddlePanelAnimDuration);
             anim.PlayClose(destroyAfterAnimation);
         }
 
 
         public void ShowPanel()
         {
-            PanelAnimationBase anim = new ZoomAnimationFade(gameObject, zoomWindow, panelMask, 0.15f);
+            PanelAnimationBase anim = new ZoomAnimationFade(gameObject, zoomWindow, panelMask, TimeConst.MiddlePanelAnimDuration);
             anim.PlayOpen();
         }
 

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 using DG;
 using DG.Tweening;
+using WelteVik.Core.Const;
 using WelteVik.Core.Panel;
 
 namespace WelteVik.UIModule.DownlaodProgress
@@ -37,7 +38,7 @@ namespace WelteVik.UIModule.DownlaodProgress
         {
             progressFillImage.fillAmount = 0.0f;
             ProgressCanvasGroup.alpha = 0.0f;
-            ShortcutExtensions46.DOFade(ProgressCanvasGroup, 1.0f, 0.2f);
+            ShortcutExtensions46.DOFade(ProgressCanvasGroup, 1.0f, TimeConst.DownloadProgressFadeInDuration);
 
             StopAllCoroutines();
             StartCoroutine(UpdateProgressBar(www));

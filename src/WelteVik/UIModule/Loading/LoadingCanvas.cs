@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+using WelteVik.Core.Const;
 
 namespace WelteVik.UIModule.Loading
 {
@@ -58,7 +59,7 @@ namespace WelteVik.UIModule.Loading
 
         private void FadeLoadingCanvas()
         {
-            var tween = GetComponent<CanvasGroup>().DOFade(0.0f, 0.3f);
+            var tween = GetComponent<CanvasGroup>().DOFade(0.0f, TimeConst.LoadingCanvasFadeDuration);
             tween.OnComplete(DestroyLoadingCanvas);
             tween.SetEase(Ease.OutCubic);
         }

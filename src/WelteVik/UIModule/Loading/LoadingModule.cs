@@ -39,7 +39,7 @@ namespace WelteVik.UIModule.Loading
         {
             var group = loadingCanvas.GetComponent<CanvasGroup>();
             group.alpha = 0.0f;
-            var t = group.DOFade(1f, 0.3f);
+            var t = group.DOFade(1f, TimeConst.LoadingCanvasFadeDuration);
             return t;
         }
 
