@@ -66,8 +66,7 @@ public class BundleLoader : MonoSingleton<BundleLoader>
     private void LoadFromAssetBundleFromEditor(string assetBundleName, string assetName,
         System.Action<GameObject> callback = null)
     {
-        string path = "Android.";
-        path = PathConst.AndroidAssetBundlesFolderName + "/";
+        string path = PathConst.AndroidAssetBundlesFolderName + "/";
         path = Application.dataPath + "/" + PathConst.PackedAssetBundlesFolderName + "/" + path + assetBundleName;
         var bundle = AssetBundle.LoadFromFile(path);
         string[] allAssetNames = bundle.GetAllAssetNames();

@@ -6,10 +6,9 @@ public class HashUtils
 {
     public static string MD5(string str)
     {
-        // A null str throws here.
-        string cl = string.Copy(str);
         MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-        byte[] output = md5.ComputeHash(Encoding.UTF8.GetBytes(cl));
+        // A null str throws here.
+        byte[] output = md5.ComputeHash(Encoding.UTF8.GetBytes(str));
         // Gives 32 lowercase hex characters, the same format as GetFileMD5.
         return BitConverter.ToString(output).Replace("-", string.Empty).ToLower();
     }

@@ -47,9 +47,8 @@ public class Macao_ArtMap : MonoBehaviour
         for (int j = 0; j < root.childCount; j++)
         {
             Transform plant = root.GetChild(j);
-            Vector3 scale = new Vector3(plant.localScale.x, plant.localScale.y, plant.localScale.z);
             // Dictionary.Add throws if the same child is reached under two roots.
-            startScalesDic.Add(plant, scale);
+            startScalesDic.Add(plant, plant.localScale);
         }
     }
 

@@ -91,7 +91,7 @@ namespace WelteVik.Core.ARRecognize
             if (ImageTargetTemplate)
             {
                 var tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
-                ImageTargetBehaviour imageTargetBehaviour = tracker.TargetFinder.EnableTracking(targetSearchResult, ImageTargetTemplate.gameObject);
+                tracker.TargetFinder.EnableTracking(targetSearchResult, ImageTargetTemplate.gameObject);
             }
         }
 

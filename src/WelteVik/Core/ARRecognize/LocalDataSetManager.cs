@@ -28,13 +28,10 @@ namespace WelteVik.Core.ARRecognize
                 if (dataset.Load(filepath, VuforiaUnity.StorageType.STORAGE_ABSOLUTE))
                 {
                     //载入成功
-                    TrackerManager tmInst = TrackerManager.Instance;
-                    ObjectTracker tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
-
                     // The data set is activated before the tracker starts, so its targets are
                     // tracked from the first frame.
-                    tracker.ActivateDataSet(dataset);
-                    tracker.Start();
+                    objectTracker.ActivateDataSet(dataset);
+                    objectTracker.Start();
 
                     //将本地预置数据集里的目标本地数据添加TargetBehaviour组件
                     AddLocalTargetBehaviourToImageTargets();

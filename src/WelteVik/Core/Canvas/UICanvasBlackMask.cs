@@ -37,9 +37,9 @@ namespace WelteVik.Core.Canvas
 
             // Fades in over 0.15 s, and the delayed tween then fades out over 0.15 s, so a flash
             // lasts 0.3 s.
-            Tweener fadeInTweener = fadeMaskImage.DOFade(1, 0.15f);
+            fadeMaskImage.DOFade(1, 0.15f);
             
-            Tweener fadeOutTweener = fadeMaskImage.DOFade(0, 0.15f).SetDelay(0.15f);
+            fadeMaskImage.DOFade(0, 0.15f).SetDelay(0.15f);
         }
     }
 }

@@ -44,8 +44,7 @@ namespace WelteVik.Core.Download
 		/// <returns>The AB pack.</returns>
 		private IEnumerator DownloadManifestThroughWWW(string assetBundleName, Action callback = null)
 		{
-			string url = string.Empty;
-			url = "http://assets.example/ARGuide/AssetBundles//" + PathConst.AndroidAssetBundlesFolderName + "/" + assetBundleName;
+			string url = "http://assets.example/ARGuide/AssetBundles//" + PathConst.AndroidAssetBundlesFolderName + "/" + assetBundleName;
 			string suffix = ".manifest";
 			WWW manifestWWW = new WWW(url + suffix);
 
@@ -68,8 +67,7 @@ namespace WelteVik.Core.Download
 
 		private IEnumerator DownloadAssetBundleThroughWWW(string assetBundleName, Action callback = null)
 		{
-			string url = string.Empty;
-			url = "http://assets.example/ARGuide/AssetBundles//" + PathConst.AndroidAssetBundlesFolderName + "/" + assetBundleName;
+			string url = "http://assets.example/ARGuide/AssetBundles//" + PathConst.AndroidAssetBundlesFolderName + "/" + assetBundleName;
 
 			WWW assetbundleWWW = new WWW(url);
 			DownloadProgressModule.Instance.ShowProgress(assetbundleWWW);

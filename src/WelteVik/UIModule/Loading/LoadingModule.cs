@@ -21,7 +21,7 @@ namespace WelteVik.UIModule.Loading
         {
             Singleton<ResourcesManager>.Instance.LoadAsset("Prefabs/UIModule/Loading/LoadingCanvas", go =>
             {
-                loadingCanvasPrefab = (GameObject) go;
+                loadingCanvasPrefab = go;
             }, false, true);
         }
 
@@ -55,7 +55,7 @@ namespace WelteVik.UIModule.Loading
 
         private void CreateLoadingCanvas()
         {
-            loadingCanvas = GameObject.Instantiate(loadingCanvasPrefab) as GameObject;
+            loadingCanvas = GameObject.Instantiate(loadingCanvasPrefab);
             GameObject.DontDestroyOnLoad(loadingCanvas);
         }
 
