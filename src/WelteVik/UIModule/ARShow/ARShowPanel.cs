@@ -178,8 +178,8 @@ namespace WelteVik.UIModule.ARShow
 
         private void OnIntroduceButtonClick()
         {
-            var ARShowInfo = ModuleSingleton<ARShowModule>.Instance.CurrentARShowInfo;
-            ModuleSingleton<TextIntroduceModule>.Instance.ShowTextIntroduce(ARShowInfo.SceneName, ARShowInfo.TextIntroduce);
+            var arShowInfo = ModuleSingleton<ARShowModule>.Instance.CurrentARShowInfo;
+            ModuleSingleton<TextIntroduceModule>.Instance.ShowTextIntroduce(arShowInfo.SceneName, arShowInfo.TextIntroduce);
         }
 
         #endregion

@@ -82,14 +82,13 @@ namespace WelteVik.UIModule.DataSetUpdate
 
         private string GetLocalDataSetFolder()
         {
-            var localDataSetFileFullName = Application.persistentDataPath + "/";
-            return localDataSetFileFullName;
+            return Application.persistentDataPath + "/";
         }
 
         private System.Collections.IEnumerator DownloadDataSetXMLFromServer(string xmlFileName)
         {
             var url = "http://ar-assets.example/ARContent/" +
-                        WelteVik.Core.Const.PathConst.DataSetFileFolderName +
+                        PathConst.DataSetFileFolderName +
                         "/" +
                         xmlFileName;
 
@@ -115,7 +114,7 @@ namespace WelteVik.UIModule.DataSetUpdate
         private System.Collections.IEnumerator DownloadDataSetDatFromServer(string datFileName)
         {
             var url = "http://ar-assets.example/ARContent/" +
-                      WelteVik.Core.Const.PathConst.DataSetFileFolderName +
+                      PathConst.DataSetFileFolderName +
                       "/" +
                       datFileName;
 
@@ -153,9 +152,9 @@ namespace WelteVik.UIModule.DataSetUpdate
         private System.Collections.IEnumerator GetAllMetaDataFromServer()
         {
             var url = "http://ar-assets.example/ARContent/AssetBundles/" +
-                    WelteVik.Core.Const.PathConst.AllMetaDataTxtFolderName +
+                    PathConst.AllMetaDataTxtFolderName +
                     "/" +
-                    WelteVik.Core.Const.PathConst.AllMetaDataTxtFileName;
+                    PathConst.AllMetaDataTxtFileName;
 
             WWW www = new WWW(url);
             yield return www;
@@ -163,19 +162,19 @@ namespace WelteVik.UIModule.DataSetUpdate
             if (www.isDone && string.IsNullOrEmpty(www.error))
             {
                 string json = www.text;
-                WelteVik.UIModule.ARShow.ARShowInfoList ARShowInfos;
+                ARShowInfoList arShowInfoList;
                 try
                 {
-                    ARShowInfos = JsonMapper.ToObject<WelteVik.UIModule.ARShow.ARShowInfoList>(json);
+                    arShowInfoList = JsonMapper.ToObject<ARShowInfoList>(json);
                 }
                 catch (JsonException)
                 {
                     OnGetMetaDataFailed();
                     yield break;
                 }
-                ManagerSingleton<GameDataManager>.Instance.AllARShowInfos = ARShowInfos.ARShowInfos;
-                ManagerSingleton<GameDataManager>.Instance.DataSetXMLFileMD5 = ARShowInfos.DataSetXMLFileMD5;
-                ManagerSingleton<GameDataManager>.Instance.DataSetDATFileMD5 = ARShowInfos.DataSetDATFileMD5;          
+                ManagerSingleton<GameDataManager>.Instance.AllARShowInfos = arShowInfoList.ARShowInfos;
+                ManagerSingleton<GameDataManager>.Instance.DataSetXMLFileMD5 = arShowInfoList.DataSetXMLFileMD5;
+                ManagerSingleton<GameDataManager>.Instance.DataSetDATFileMD5 = arShowInfoList.DataSetDATFileMD5;          
                 CheckDataSetXMLExists();
             }
             else

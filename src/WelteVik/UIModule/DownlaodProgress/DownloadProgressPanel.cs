@@ -38,7 +38,7 @@ namespace WelteVik.UIModule.DownlaodProgress
         {
             progressFillImage.fillAmount = 0.0f;
             ProgressCanvasGroup.alpha = 0.0f;
-            ShortcutExtensions46.DOFade(ProgressCanvasGroup, 1.0f, TimeConst.DownloadProgressFadeInDuration);
+            ProgressCanvasGroup.DOFade(1.0f, TimeConst.DownloadProgressFadeInDuration);
 
             StopAllCoroutines();
             StartCoroutine(UpdateProgressBar(www));
@@ -61,7 +61,7 @@ namespace WelteVik.UIModule.DownlaodProgress
 
         public void HideProgress()
         {
-            ShortcutExtensions46.DOFade(ProgressCanvasGroup, 0.0f, 0.2f);
+            ProgressCanvasGroup.DOFade(0.0f, 0.2f);
         }
     }
 }
