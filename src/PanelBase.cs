@@ -16,7 +16,7 @@ public abstract class PanelBase : MonoBehaviour, IPanel
 
 
     /// <summary>
-    /// IsOpen is not updated by anything in the shown code.
+    /// Nothing updates IsOpen.
     /// </summary>
     public bool IsOpen { get; set; }
 

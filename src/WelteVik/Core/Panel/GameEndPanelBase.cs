@@ -8,7 +8,7 @@ namespace WelteVik.Core.Panel
 {
     /// <summary>
     /// Finds up to four edge-anchored child windows and slides them all in or out together; it adds
-    /// no backdrop of its own, since InitPanelMask is never called from the shown code.
+    /// no backdrop of its own, since nothing calls InitPanelMask.
     /// </summary>
     public class GameEndPanelBase : MonoBehaviour, IPanel
     {

@@ -12,7 +12,7 @@ namespace WelteVik.Core.Panel
     public class MainMenuModulePanelBase : MonoBehaviour, IPanel
     {
         /// <summary>
-        /// This field is never assigned in the shown code, so the animations get a null mask and
+        /// Nothing assigns this field, so the animations get a null mask and
         /// only the windows animate.
         /// </summary>
         private GameObject panelMask;
