@@ -24,11 +24,11 @@ namespace WelteVikAR.Tests
         }
 
         [Fact]
-        public void ClearChildDestroysAndDisactiveChildHidesEveryChild()
+        public void ClearChildDestroysAndDeactivateChildHidesEveryChild()
         {
             GameObject root = new GameObject("Root");
             GameObject a = Child(root, "A"), b = Child(root, "B");
-            TransformUtils.DisactiveChild(root.transform);
+            TransformUtils.DeactivateChild(root.transform);
             Assert.False(a.activeSelf || b.activeSelf);
             TransformUtils.ClearChild(root.transform);
             Run(0.05f);

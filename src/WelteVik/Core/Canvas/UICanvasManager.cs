@@ -62,7 +62,7 @@ namespace WelteVik.Core.Canvas
         /// Requires an asset whose instance has an IPanel component, otherwise the instance is
         /// destroyed and the ref output holds a destroyed object.
         /// </summary>
-        public void ShowPanel(ref GameObject panel, GameObject panelAsset, PanelLayer layer = PanelLayer.ViewLayer, PanelMode mode = PanelMode.Normal, bool CloseAll = false, bool showLoading = false)
+        public void ShowPanel(ref GameObject panel, GameObject panelAsset, PanelLayer layer = PanelLayer.ViewLayer, PanelMode mode = PanelMode.Normal, bool closeAll = false, bool showLoading = false)
         {
 
             CheckCanvasExist();

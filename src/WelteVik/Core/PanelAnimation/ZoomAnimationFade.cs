@@ -24,7 +24,7 @@ namespace WelteVik.Core.PanelAnimation
             GameObject panelGameObject,
             GameObject window,
             GameObject panelMask,
-            float ZoomWindowTimeElapse = 0.2f,
+            float zoomWindowTimeElapse = 0.2f,
             float panelMaskFadeTimeElapse = 0.15f)
         {
             panel = panelGameObject;
@@ -32,7 +32,7 @@ namespace WelteVik.Core.PanelAnimation
 
             this.panelMask = panelMask;
 
-            zoomWindowTime = ZoomWindowTimeElapse;
+            zoomWindowTime = zoomWindowTimeElapse;
             panelMaskTime = panelMaskFadeTimeElapse;
         }
 

@@ -125,7 +125,7 @@ namespace WelteVik.UIModule.ARShow
             SceneTitleRoot.SetActive(false);
         }
 
-        private IEnumerator FitNormalTitleBackgroundContentSize()
+        private IEnumerator FitSceneTitleBackgroundContentSize()
         {
             yield return new WaitForEndOfFrame();
             SceneTitleRoot.GetComponent<ContentSizeFitter>().enabled = false;
@@ -138,7 +138,7 @@ namespace WelteVik.UIModule.ARShow
             normalTitleText.gameObject.SetActive(false);
             SceneTitleRoot.SetActive(true);
 
-            StartCoroutine(FitNormalTitleBackgroundContentSize());
+            StartCoroutine(FitSceneTitleBackgroundContentSize());
         }
 
         private void OnShowTextIntroducePanel(EventParameters param)

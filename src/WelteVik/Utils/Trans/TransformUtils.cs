@@ -4,7 +4,7 @@ using UnityEngine;
 namespace WelteVik.Utils.Trans
 {
     /// <summary>
-    /// The trasform utils.
+    /// The transform utils.
     /// </summary>
     public class TransformUtils : MonoBehaviour
     {
@@ -25,7 +25,7 @@ namespace WelteVik.Utils.Trans
             }
         }
 
-        public static void DisactiveChild(Transform root)
+        public static void DeactivateChild(Transform root)
         {
             List<Transform> childList = new List<Transform>();
             for (int i = 0; i < root.childCount; i++)
