@@ -44,24 +44,24 @@ namespace WelteVik.Core.PopupMessage
             shown = true;
         }
 
-        /// <summary>
-        /// The callback runs before hiding so it can still read the panel state; the manager reuses
-        /// this panel for a dialog the callback shows, so then it stays open.
-        /// </summary>
         private void OnConfirmClick()
         {
-            shown = false;
-            dialogAction?.Invoke(true);
-            if (!shown)
-            {
-                HidePanel(true);
-            }
+            AnswerDialog(true);
         }
 
         private void OnCancelClick()
         {
+            AnswerDialog(false);
+        }
+
+        /// <summary>
+        /// The callback runs before hiding so it can still read the panel state; the manager reuses
+        /// this panel for a dialog the callback shows, so then it stays open.
+        /// </summary>
+        private void AnswerDialog(bool confirmed)
+        {
             shown = false;
-            dialogAction?.Invoke(false);
+            dialogAction?.Invoke(confirmed);
             if (!shown)
             {
                 HidePanel(true);
